@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ConfigDeviceLatency : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ConfigPayment : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

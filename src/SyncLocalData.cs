@@ -1,0 +1,8 @@
+using System;
+
+
+[Serializable]
+public class SyncLocalData
+{
+	public long local_time;
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using System;
+using DG.Tweening;
+
+public class UISGTweenMove : MonoBehaviour{
+    RectTransform content;
+    public Vector2 from, to;
+    public float time;
+
+    void Awake () {
+       content = GetComponent<RectTransform>();
+    }
+    public RectTransform Content
+    {
+        get
+        {
+            return content;
+        }
+    }
+
+    public void Show(Action onFinish = null)
+    {
+     
+    }
+    public void Hide(Action onFinish = null)
+    {
+       
+    }
+}
