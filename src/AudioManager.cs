@@ -2,7 +2,6 @@ using UnityEngine;
 using Evvezo.Utils;
 using System;
 using OpenSLES;
-using Evvezo.MagicPad.Model;
 
 public class AudioManager : SingletonMono<AudioManager>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Evvezo.Utils;
 using System;
 using Evvezo.MagicPad;
@@ -149,6 +148,12 @@ public class ConfigManager : Singleton<ConfigManager>
 
     public void InitLocal()
     {
+        new LoadConfigVersion().LoadFromLocal(true);
+        new LoadConfigGameSetting().LoadFromLocal(true);
+        new LoadConfigLocalization().LoadFromLocal(true);
+        new LoadConfigSongData().LoadFromLocal(true);
+        new LoadConfigLevel().LoadFromLocal(true);
+        new LoadConfigIap().LoadFromLocal(true);
     }
 
     /// <summary>

@@ -14,7 +14,6 @@ using Evvezo.Utils;
 using UnityEngine;
 using MultiThread;
 using Evvezo.Push;
-using Proyecto26;
 
 
 public class GameGlobalServices : SingletonMono<GameGlobalServices>
@@ -202,7 +201,8 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         // and offers 5.
         AmaPushExtraData extraData = new AmaPushExtraData();
         extraData.ruby = 5;
-        string content = Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody);
+        // Each reminder passes its amount to the localized body as format argument 0.
+        string content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
         AmaNotificationData data1 = new AmaNotificationData(101, duration, content, string.Empty, "open_push_1d_event", JsonUtility.ToJson(extraData));
         data1.app_icon = "notify_icon";
         data1.type = (int)PushStyle.CUSTOM_BIGPICTURE;
@@ -215,7 +215,6 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
 
         extraData = new AmaPushExtraData();
         extraData.ruby = 10;
-        // The later reminders pass the amount to the localized body as format argument 0.
         content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
         // Reminder 102 fires after two days (172800 seconds) and offers 10.
         AmaNotificationData data2 = new AmaNotificationData(102, 2 * duration, content, string.Empty, "open_push_3d_event", JsonUtility.ToJson(extraData));

@@ -154,7 +154,7 @@ public class LoadConfigBase
     {
         if (action != null)
         {
-            action(LoadingConfigStatus.Success);
+            action(status);
             return;
         }
     }

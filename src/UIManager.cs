@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Facebook.Unity;
 using Evvezo.Utils;
 
 public class UIManager : SingletonMono<UIManager> {

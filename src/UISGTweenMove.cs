@@ -20,10 +20,12 @@ public class UISGTweenMove : MonoBehaviour{
 
     public void Show(Action onFinish = null)
     {
-     
+        content.anchoredPosition = from;
+        content.DOAnchorPos(to, time).OnComplete(() => { if (onFinish != null) onFinish(); });
     }
     public void Hide(Action onFinish = null)
     {
-       
+        content.anchoredPosition = to;
+        content.DOAnchorPos(from, time).OnComplete(() => { if (onFinish != null) onFinish(); });
     }
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameKey : MonoBehaviour
+{
+    public string key;
+    public string midiKey;
+}
