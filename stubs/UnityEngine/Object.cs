@@ -618,6 +618,8 @@ namespace UnityEngine
             }
             if (go.activeInHierarchy)
                 ActivationChanged(go, false);
+            // Destroyed, the object is inactive for its children, which have had their OnDisable.
+            go.destroyed = true;
             foreach (Transform child in go.transform.children.ToList())
                 DestroyNow(child.gameObject);
             foreach (Behaviour b in go.components.OfType<Behaviour>())
@@ -627,7 +629,6 @@ namespace UnityEngine
             }
             foreach (Component c in go.components)
                 c.destroyed = true;
-            go.destroyed = true;
             (go.transform.parentTransform == null ? roots : go.transform.parentTransform.children).Remove(go.transform);
         }
 
