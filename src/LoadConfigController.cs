@@ -1,8 +1,9 @@
 /*
  * The start of the boot scene: loads every config from the cache or the bundled resources, then
- * downloads the version config from linkConfigVersion and each config whose version changed,
- * announcing the percent done after each step, and hides the transition at the end. An empty
- * linkConfigVersion skips the downloads.
+ * downloads the version config from linkConfigVersion and each config whose version changed (a
+ * config whose download fails is loaded again from the cache or the resources), announcing the
+ * percent done after each step, and hides the transition at the end. An empty linkConfigVersion
+ * skips the downloads.
  */
 using System.Collections.Generic;
 using Evvezo.Utils;
@@ -66,6 +67,10 @@ public class LoadConfigController : MonoBehaviour
             {
                 pair.Key.LoadFromInternet(pair.Value, status =>
                 {
+                    if (status == LoadingConfigStatus.Failed)
+                    {
+                        pair.Key.LoadFromLocal(true);
+                    }
                     StepDone();
                     next();
                 }, null);

@@ -147,6 +147,10 @@ public class ConfigTests : SceneTest
             RunBootScene(server.url + "version.json");
             Assert.Equal(4, Configs.ConfigSong.count);
             Assert.Equal(1, PlayerPrefs.GetInt(FileIODataConsts.PREF_INDEX_CONFIG_SONG_DATA));
+
+            server.files["gone.tsv"] = "id\tlevelUnlock\nbroken\tNaN\n";
+            RunBootScene(server.url + "version.json");
+            Assert.Equal(4, Configs.ConfigSong.count);
         }
         EngineHost.SetInternetReachability(NetworkReachability.NotReachable);
         LoadingConfigStatus status = LoadingConfigStatus.Success;

@@ -21,10 +21,15 @@ public class PlayerTests : SceneTest
         Assert.Equal(new List<int> { 3 }, player.AddExpLevel(1000));
         Assert.Equal(270, player.ExpNextLevel);
         Assert.Empty(player.AddExpLevel(0));
-        player.Level = 5;
+        Assert.Equal(new List<int> { 4 }, player.AddExpLevel(30));
+        List<int> last = null;
+        System.Threading.Thread levelling = new System.Threading.Thread(() => last = player.AddExpLevel(450)) { IsBackground = true };
+        levelling.Start();
+        Assert.True(levelling.Join(5000), "levelling into the last level did not return");
+        Assert.Equal(new List<int> { 5 }, last);
         Assert.Empty(player.AddExpLevel(10));
-        Assert.Equal(270, player.ExpNextLevel);
-        Assert.Equal(2, announced);
+        Assert.Equal(50, player.ExpNextLevel);
+        Assert.Equal(4, announced);
     }
 
     [Fact]
