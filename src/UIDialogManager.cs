@@ -51,9 +51,20 @@ public class UIDialogManager : MonoBehaviour
         UIDialogController controller;
         if (!controllers.TryGetValue(dlgName, out controller) || !controller)
         {
-            GameObject go = new GameObject(dlgName + "Controller");
-            go.transform.SetParent(transform);
-            controller = go.AddComponent<UIDialogController>();
+            foreach (Transform child in transform)
+            {
+                UIDialogController placed = child.GetComponent<UIDialogController>();
+                if (placed && placed.dialogName == dlgName)
+                {
+                    controller = placed;
+                }
+            }
+            if (!controller)
+            {
+                GameObject go = new GameObject(dlgName + "Controller");
+                go.transform.SetParent(transform);
+                controller = go.AddComponent<UIDialogController>();
+            }
             controller.Init(this, dlgName);
             controllers[dlgName] = controller;
         }

@@ -15,15 +15,14 @@ public class UITests : SceneTest
         return UIManager.instance.uiDialogManage;
     }
 
+    /// <summary>A dialog's controller placed under the manager, as the scene holds it.</summary>
     static UIDialogController Ctrl(UIDialogManager dm, UIDialogName name)
     {
-        foreach (Transform c in dm.transform)
-        {
-            UIDialogController k = c.GetComponent<UIDialogController>();
-            if (k && k.dialogName == name)
-                return k;
-        }
-        return null;
+        GameObject go = new GameObject(name + "Controller");
+        go.transform.SetParent(dm.transform);
+        UIDialogController k = go.AddComponent<UIDialogController>();
+        k.dialogName = name;
+        return k;
     }
 
     [Fact]
@@ -52,9 +51,9 @@ public class UITests : SceneTest
     public void HideDestroysDialogOfDestroyControllerAndNextShowMakesANewOne()
     {
         UIDialogManager dm = Boot();
+        Ctrl(dm, Msg).hideAction = UIDialogController.HideAction.Destroy;
         UIManager.ShowDialog(Msg);
         UIDialog dlg = UIManager.GetOpenDialog(Msg);
-        Ctrl(dm, Msg).hideAction = UIDialogController.HideAction.Destroy;
         Step(19);
         UIManager.HideDialog(Msg);
         StepUntil(() => dlg == null);
@@ -83,13 +82,13 @@ public class UITests : SceneTest
         UIDialogManager dm = Boot();
         Dictionary<UIDialogName, UIDialog> s = dm.DialogState;
         UIDialogName a = (UIDialogName)1, b = (UIDialogName)2, top = (UIDialogName)3;
+        Ctrl(dm, top).alwaysOnTop = true;
         UIManager.ShowDialog(top);
         UIManager.ShowDialog(a);
         Step(19);
         UIManager.HideAllDialog();
         Step(20);
         Assert.False(s[a].gameObject.activeSelf || s[top].gameObject.activeSelf);
-        Ctrl(dm, top).alwaysOnTop = true;
         UIManager.ShowDialog(a);
         UIManager.ShowDialog(top);
         UIManager.ShowDialog(b);
