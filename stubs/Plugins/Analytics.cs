@@ -12,8 +12,6 @@ public enum ANALYTIC_MODULE
 public class AnalyticEvent
 {
     public string name;
-    public Dictionary<string, object> parameters;
-    public ANALYTIC_MODULE module;
 }
 
 public class AnalyticService : SingletonMono<AnalyticService>
@@ -23,7 +21,7 @@ public class AnalyticService : SingletonMono<AnalyticService>
     public void LogEvent(string name, Dictionary<string, object> parameters, ANALYTIC_MODULE module)
     {
         Debug.Log("LogEvent " + name + " (" + module + ")");
-        events.Add(new AnalyticEvent { name = name, parameters = parameters, module = module });
+        events.Add(new AnalyticEvent { name = name });
     }
 }
 

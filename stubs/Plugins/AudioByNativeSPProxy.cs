@@ -11,7 +11,6 @@ namespace OpenSLES
         const int RECORD_FREQUENCY = 44100;
         AudioByUnityProxy unityProxy = new AudioByUnityProxy();
         string pathTemp;
-        string pathDesc;
         float recordStartTime;
 
         public AudioClip GetCurrentAudioClip() { return unityProxy.GetCurrentAudioClip(); }
@@ -34,7 +33,6 @@ namespace OpenSLES
         public void InitRecordAudio(string pathTemp, string pathDesc)
         {
             this.pathTemp = pathTemp;
-            this.pathDesc = pathDesc;
         }
 
         public void StartRecordAudio()

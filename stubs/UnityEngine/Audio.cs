@@ -12,19 +12,11 @@ namespace UnityEngine
 {
     public enum FFTWindow
     {
-        Rectangular,
-        Triangle,
-        Hamming,
-        Hanning,
         Blackman,
-        BlackmanHarris,
     }
 
     public enum AudioType
     {
-        UNKNOWN,
-        WAV,
-        MPEG,
         AUDIOQUEUE,
     }
 

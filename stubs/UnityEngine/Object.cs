@@ -251,31 +251,12 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            gameObject.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component
     {
         internal bool awoken;
         internal bool started;
-        bool isEnabled = true;
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set
-            {
-                if (isEnabled == value)
-                    return;
-                isEnabled = value;
-                if (awoken && gameObject.activeInHierarchy)
-                    PlayerLoop.Call(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -545,7 +526,7 @@ namespace UnityEngine
                 .SelectMany(g => g.components.OfType<Behaviour>()).ToList();
             foreach (Behaviour b in behaviours)
             {
-                if (!b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+                if (!b.started && b.gameObject.activeInHierarchy && !b.destroyed)
                 {
                     b.started = true;
                     Call(b, "Start");
@@ -553,7 +534,7 @@ namespace UnityEngine
             }
             foreach (Behaviour b in behaviours)
             {
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+                if (b.started && b.gameObject.activeInHierarchy && !b.destroyed)
                     Call(b, "Update");
             }
             foreach (Coroutine c in coroutines.ToList())
@@ -575,7 +556,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            if (b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+            if (b.gameObject.activeInHierarchy && !b.destroyed)
                 Call(b, "OnEnable");
         }
 
@@ -587,7 +568,7 @@ namespace UnityEngine
                 {
                     Awaken(b);
                 }
-                else if (b.enabled && b.awoken)
+                else if (b.awoken)
                 {
                     Call(b, "OnDisable");
                 }
@@ -609,7 +590,7 @@ namespace UnityEngine
             if (go == null)
             {
                 Component component = (Component)obj;
-                if (component is Behaviour b && b.awoken && b.enabled && b.gameObject.activeInHierarchy)
+                if (component is Behaviour b && b.awoken && b.gameObject.activeInHierarchy)
                     Call(b, "OnDisable");
                 component.destroyed = true;
                 component.gameObject.components.Remove(component);

@@ -14,7 +14,7 @@ namespace UnityEngine
             get
             {
                 return PlayerLoop.AllObjects().Where(g => g.activeInHierarchy)
-                    .SelectMany(g => g.components.OfType<Camera>()).FirstOrDefault(c => c.enabled);
+                    .SelectMany(g => g.components.OfType<Camera>()).FirstOrDefault();
             }
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         List<Action> listeners = new List<Action>();
 
         public void AddListener(Action call) { listeners.Add(call); }
-        public void RemoveListener(Action call) { listeners.Remove(call); }
 
         public void Invoke()
         {
@@ -27,7 +26,6 @@ namespace UnityEngine.Events
         List<Action<T0>> listeners = new List<Action<T0>>();
 
         public void AddListener(Action<T0> call) { listeners.Add(call); }
-        public void RemoveListener(Action<T0> call) { listeners.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -152,9 +150,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public interface IBeginDragHandler

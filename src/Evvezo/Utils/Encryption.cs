@@ -14,9 +14,13 @@ namespace Evvezo.Utils
         {
             using (Aes aes = Aes.Create())
             {
-                aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(key));
+                aes.Key = HashKey(key);
                 byte[] plain = Encoding.UTF8.GetBytes(text);
-                byte[] cipher = aes.EncryptCbc(plain, aes.IV);
+                byte[] cipher;
+                using (ICryptoTransform encryptor = aes.CreateEncryptor())
+                {
+                    cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
+                }
                 byte[] all = new byte[aes.IV.Length + cipher.Length];
                 aes.IV.CopyTo(all, 0);
                 cipher.CopyTo(all, aes.IV.Length);
@@ -28,6 +32,14 @@ namespace Evvezo.Utils
             }
         }
 
+        static byte[] HashKey(string key)
+        {
+            using (SHA256 sha = SHA256.Create())
+            {
+                return sha.ComputeHash(Encoding.UTF8.GetBytes(key));
+            }
+        }
+
         public static string Decrypt(string text, string key, Action<bool> onResult)
         {
             try
@@ -35,10 +47,15 @@ namespace Evvezo.Utils
                 byte[] all = Convert.FromBase64String(text);
                 using (Aes aes = Aes.Create())
                 {
-                    aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(key));
+                    aes.Key = HashKey(key);
                     byte[] iv = new byte[16];
                     Array.Copy(all, iv, 16);
-                    byte[] plain = aes.DecryptCbc(new ReadOnlySpan<byte>(all, 16, all.Length - 16), iv);
+                    aes.IV = iv;
+                    byte[] plain;
+                    using (ICryptoTransform decryptor = aes.CreateDecryptor())
+                    {
+                        plain = decryptor.TransformFinalBlock(all, 16, all.Length - 16);
+                    }
                     if (onResult != null)
                     {
                         onResult(true);
