@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 
+[Serializable]
 public class CacheAllLocalCoverFileModel
 {
     public List<string> all_local_file = new List<string>();
@@ -32,7 +33,7 @@ public class CacheAllLocalCoverFileModel
         {
             if (cache.Length > 1)
             {
-                all_local_file = JsonUtility.FromJson<List<string>>(cache);
+                all_local_file = JsonUtility.FromJson<CacheAllLocalCoverFileModel>(cache).all_local_file;
             }
             else
             {
@@ -49,6 +50,6 @@ public class CacheAllLocalCoverFileModel
 
     public string ToJSon()
     {
-        return JsonUtility.ToJson(all_local_file);
+        return JsonUtility.ToJson(this);
     }
 }

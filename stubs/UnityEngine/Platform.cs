@@ -161,6 +161,11 @@ namespace UnityEngine
 
         public static string ToJson(object obj)
         {
+            // As in Unity, a top-level list or array is no object with fields: it gives "{}".
+            if (obj is System.Collections.IEnumerable && !(obj is string))
+            {
+                return "{}";
+            }
             return JsonConvert.SerializeObject(obj, settings);
         }
 
