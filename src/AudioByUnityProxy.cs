@@ -190,7 +190,7 @@ public class AudioByUnityProxy : AudioBaseProxy
             }
             else
             {
-                Debug.LogError(res.error + "," + final);
+                Debug.LogError((res != null ? res.error : null) + "," + final);
             }
         });
     }
@@ -207,7 +207,7 @@ public class AudioByUnityProxy : AudioBaseProxy
     public float GetDurationMaingameAudio()
     {
         float duration = 1;
-        if (mainAudio.clip != null)
+        if (mainAudio != null && mainAudio.clip != null)
         {
             duration = mainAudio.clip.length;
         }

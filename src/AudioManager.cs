@@ -201,8 +201,11 @@ public class AudioManager : SingletonMono<AudioManager>
             System.IO.FileInfo fileDescExits = new System.IO.FileInfo(pathDesc);
             Debug.LogError("AAA StopRecord pathFile exists:" + pathDesc + "," + fileDescExits.Length);
         }
-        System.IO.File.Copy(pathTemp, pathDesc, true);
-        Debug.LogError("AAA StopRecord Copy finish");
+        if (System.IO.File.Exists(pathTemp))
+        {
+            System.IO.File.Copy(pathTemp, pathDesc, true);
+            Debug.LogError("AAA StopRecord Copy finish");
+        }
         if (System.IO.File.Exists(pathDesc))
         {
             System.IO.FileInfo fileAfterCopyPathFileExits = new System.IO.FileInfo(pathDesc);

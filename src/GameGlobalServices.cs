@@ -216,8 +216,8 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         extraData = new AmaPushExtraData();
         extraData.ruby = 10;
         content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
-        // Reminder 102 fires after two days (172800 seconds) and offers 10.
-        AmaNotificationData data2 = new AmaNotificationData(102, 2 * duration, content, string.Empty, "open_push_3d_event", JsonUtility.ToJson(extraData));
+        // Reminder 102 fires after three days (259200 seconds) and offers 10.
+        AmaNotificationData data2 = new AmaNotificationData(102, 3 * duration, content, string.Empty, "open_push_3d_event", JsonUtility.ToJson(extraData));
         data2.app_icon = "notify_icon";
         data2.type = (int)PushStyle.CUSTOM_BIGPICTURE;
         data2.url_image_logo = "bg_push_notify_reward.png";
@@ -283,8 +283,9 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
             // The file receives the UTF-8 bytes of the text, encoded or not.
             FileUtilities.SaveFileOtherThread(Encoding.UTF8.GetBytes(newData), path);
         }
-        catch
+        catch (Exception e)
         {
+            Debug.LogError("GameGlobalServices RoutineSaveFileInOtherThread Exception:" + e.Message);
         }
         // yield break makes the method an iterator, so it can run as a coroutine even though it
         // never yields a value.

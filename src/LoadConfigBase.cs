@@ -67,6 +67,10 @@ public class LoadConfigBase
 						Development.Log("Load from persitent data:" + persistentFile);
 					}
 				}
+				else
+				{
+					LoadGameConfigFromResource(isUseOnlineConfig);
+				}
             }
             catch (Exception ex)
             {

@@ -26,11 +26,11 @@ public class UIDraggableDialog : MonoBehaviour, IDragHandler, IBeginDragHandler,
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        _dragPosition = _beginDragPosition = dialogHandler.transform.localPosition;
         _lastTouchOrMousePosition = Input.mousePosition;
 
         if (dialogHandler)
         {
+            _dragPosition = _beginDragPosition = dialogHandler.transform.localPosition;
             EventSystem.current.SetSelectedGameObject(dialogHandler.gameObject);
         }
     }

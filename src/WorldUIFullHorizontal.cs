@@ -12,7 +12,7 @@ public class WorldUIFullHorizontal : MonoBehaviour
     {
         var sprite = gameObject.GetComponent<SpriteRenderer>();
         sprite.drawMode = SpriteDrawMode.Sliced;
-        float tiledSize = (WorldScreenUtil.Width() - rightPaddingX) / this.transform.localScale.x;
+        float tiledSize = (WorldScreenUtil.Width() - leftPaddingX - rightPaddingX) / this.transform.localScale.x;
         sprite.size = new Vector2(tiledSize, sprite.size.y);
         this.transform.position = new Vector2(WorldScreenUtil.Left().x + leftPaddingX, this.transform.position.y);
     }

@@ -21,7 +21,7 @@ public class ServicesTests : SceneTest
         SingletonMono<GameGlobalServices>.Instance.ProcessingLocalPush();
 
         Assert.Equal(new[] { 2, 101, 102, 103, 104 }, push.notifications.Select(n => n.data.id));
-        int[] days = { 1, 2, 7, 30 };
+        int[] days = { 1, 3, 7, 30 };
         int[] rubies = { 5, 10, 20, 50 };
         for (int i = 0; i < 4; i++)
         {

@@ -308,7 +308,7 @@ public class UITests : SceneTest
         sprite.size = new Vector2(1, 3);
         f.SetActive(true);
         Assert.Equal(SpriteDrawMode.Sliced, sprite.drawMode);
-        Assert.Equal(new Vector2(2, 3), sprite.size);
+        Assert.Equal(new Vector2(1.75f, 3), sprite.size);
         Assert.Equal(new Vector3(-2, 7, 0), f.transform.position);
         EngineHost.SetScreen(2000, 1000);
         Assert.Equal(new Vector2(2.5f, 0), WorldScreenUtil.Right());
