@@ -13,7 +13,7 @@ public class AudioByUnityProxy : AudioBaseProxy
 
     public AudioClip GetCurrentAudioClip()
     {
-        if (mainAudio.clip!=null)
+        if (mainAudio != null && mainAudio.clip!=null)
         {
             return mainAudio.clip;
         }
@@ -23,7 +23,10 @@ public class AudioByUnityProxy : AudioBaseProxy
     public float GetInstantEnergy()
     {
         float energy=0;
-        mainAudio.GetSpectrumData(samples0Channel, 1, FFTWindow.Blackman);
+        if (mainAudio != null)
+        {
+            mainAudio.GetSpectrumData(samples0Channel, 1, FFTWindow.Blackman);
+        }
         for (int i=0;i<512;i++)
         {
             energy+=(float)Math.Pow(samples0Channel[i],2);
