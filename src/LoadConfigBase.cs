@@ -19,11 +19,11 @@ public class LoadConfigBase
     /// Time wait for download config from interent, if reach timeout, 
     /// then we go to a cache config
     /// </summary>
-    protected float timeoutDownload = 30;
+    protected float timeoutDownload = FileIODataConsts.DOWNLOAD_FILE_TIME_OUT;
 
     public LoadConfigBase()
     {
-        timeoutDownload = 30f;
+        timeoutDownload = FileIODataConsts.DOWNLOAD_FILE_TIME_OUT;
     }
 
     public void CacheVersionByApp()
@@ -150,7 +150,7 @@ public class LoadConfigBase
 				        progressAction(progress);
 			        }
 		        }, 
-		        timeoutDownload, false, 2, 0f);
+		        timeoutDownload, false, FileIODataConsts.DOWNLOAD_FILE_MAX_RETRY, 0f);
         }
     }
 

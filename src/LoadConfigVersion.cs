@@ -9,7 +9,7 @@ public class LoadConfigVersion : LoadConfigBase
         resourceFile = "Configs/ConfigGameVersion";
         persistentFile = "c99sVeHUSa7";
 
-        timeoutDownload = 8f;
+        timeoutDownload = FileIODataConsts.DOWNLOAD_CONFIG_VERSION_TIME_OUT;
     }
 
     protected override bool LoadToConfigData(string data)
