@@ -36,8 +36,7 @@ public class AudioManager : SingletonMono<AudioManager>
         if (!mainSong.Equals(pathSong))
         {
             audioProxy.ResetMaingameAudio();
-            string path = pathSong;
-            audioProxy.InitMainGamePlayAudio(path, isLocal, 128, 0);
+            audioProxy.InitMainGamePlayAudio(pathSong, isLocal, 128, 0);
 
             mainSong = pathSong;
         }
@@ -54,8 +53,7 @@ public class AudioManager : SingletonMono<AudioManager>
         if (!mainSong.Equals(pathSong))
         {
             audioProxy.ResetMaingameAudio();
-            string path = pathSong;
-            audioProxy.InitSoundEffect(path, index, isLocal, 128, 0);
+            audioProxy.InitSoundEffect(pathSong, index, isLocal, 128, 0);
             mainSong = pathSong;
             Debug.LogError("Using New Audio:" + pathSong);
         }

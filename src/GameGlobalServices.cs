@@ -37,8 +37,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
     public int CheckPlayTutorial()
     {
         // Defaults to 1 when nothing has been saved yet; SetFinishTutorial writes the same key.
-        int tutorial = PlayerPrefs.GetInt("Beat_Maker_Tutorial", 1);
-        return tutorial;
+        return PlayerPrefs.GetInt("Beat_Maker_Tutorial", 1);
     }
 
     public ConfigSongItem CurrentSongSelection
@@ -195,7 +194,6 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         // Clears the notifications on screen before the four reminders are registered.
         Evvezo.Push.Singleton<NotificationManager>.Instance.ClearAllShowingNotification();
 
-        int duration = SECOND_IN_A_DAY;
         // Each reminder serializes its own AmaPushExtraData holding the ruby amount, the same type
         // SetPushData reads back from extra_info. Reminder 101 fires after one day (86400 seconds)
         // and offers 5.
@@ -203,7 +201,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         extraData.ruby = 5;
         // Each reminder passes its amount to the localized body as format argument 0.
         string content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
-        AmaNotificationData data1 = new AmaNotificationData(101, duration, content, string.Empty, "open_push_1d_event", JsonUtility.ToJson(extraData));
+        AmaNotificationData data1 = new AmaNotificationData(101, SECOND_IN_A_DAY, content, string.Empty, "open_push_1d_event", JsonUtility.ToJson(extraData));
         data1.app_icon = "notify_icon";
         data1.type = (int)PushStyle.CUSTOM_BIGPICTURE;
         data1.url_image_logo = "bg_push_notify_reward.png";
@@ -217,7 +215,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         extraData.ruby = 10;
         content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
         // Reminder 102 fires after three days (259200 seconds) and offers 10.
-        AmaNotificationData data2 = new AmaNotificationData(102, 3 * duration, content, string.Empty, "open_push_3d_event", JsonUtility.ToJson(extraData));
+        AmaNotificationData data2 = new AmaNotificationData(102, 3 * SECOND_IN_A_DAY, content, string.Empty, "open_push_3d_event", JsonUtility.ToJson(extraData));
         data2.app_icon = "notify_icon";
         data2.type = (int)PushStyle.CUSTOM_BIGPICTURE;
         data2.url_image_logo = "bg_push_notify_reward.png";
@@ -230,7 +228,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         extraData.ruby = 20;
         content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
         // Reminder 103 fires after seven days (604800 seconds) and offers 20.
-        AmaNotificationData data3 = new AmaNotificationData(103, 7 * duration, content, string.Empty, "open_push_7d_event", JsonUtility.ToJson(extraData));
+        AmaNotificationData data3 = new AmaNotificationData(103, 7 * SECOND_IN_A_DAY, content, string.Empty, "open_push_7d_event", JsonUtility.ToJson(extraData));
         data3.app_icon = "notify_icon";
         data3.type = (int)PushStyle.CUSTOM_BIGPICTURE;
         data3.url_image_logo = "bg_push_notify_reward.png";
@@ -243,7 +241,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         extraData.ruby = 50;
         content = string.Format(Evvezo.Utils.Singleton<ConfigManager>.Instance.ConfigLocalization.GetTextByID(LocalizationType.PushBody), extraData.ruby.ToString());
         // Reminder 104 fires after thirty days (2592000 seconds) and offers 50.
-        AmaNotificationData data4 = new AmaNotificationData(104, 30 * duration, content, string.Empty, "open_push_30d_event", JsonUtility.ToJson(extraData));
+        AmaNotificationData data4 = new AmaNotificationData(104, 30 * SECOND_IN_A_DAY, content, string.Empty, "open_push_30d_event", JsonUtility.ToJson(extraData));
         data4.app_icon = "notify_icon";
         data4.type = (int)PushStyle.CUSTOM_BIGPICTURE;
         data4.url_image_logo = "bg_push_notify_reward.png";

@@ -85,10 +85,9 @@ public class LoadConfigBase
     /// </summary>
     private void LoadGameConfigFromResource(bool isCache = true)
     {
-        string resource = resourceFile;
         try
         {
-            UnityEngine.Object obj = Resources.Load(resource);
+            UnityEngine.Object obj = Resources.Load(resourceFile);
             if (obj != null)
             {
                 TextAsset asset = (TextAsset)obj;

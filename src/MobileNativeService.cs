@@ -48,30 +48,26 @@ public class MobileNativeService : Evvezo.Utils.Singleton<MobileNativeService>
     public string GetTempolaryCachePath()
     {
         javaClass = new AndroidJavaClass("com.evvezo.utils.CustomFileDataInfo");
-        string path = javaClass.CallStatic<string>("GetTempolaryCachePathFromUnity");
-        return path;
+        return javaClass.CallStatic<string>("GetTempolaryCachePathFromUnity");
     }
 
     public string GetFullExternalPath(string folder)
     {
         Debug.LogError("GetFullExternalPath:" + folder);
         javaClass = new AndroidJavaClass("com.evvezo.utils.CustomFileDataInfo");
-        string path = javaClass.CallStatic<string>("GetFullExternalPathFromUnity", folder);
-        return path;
+        return javaClass.CallStatic<string>("GetFullExternalPathFromUnity", folder);
     }
 
     public int GetAndroidSDKVersion()
     {
         javaClass = new AndroidJavaClass("com.evvezo.utils.CustomFileDataInfo");
-        int version = javaClass.CallStatic<int>("GetCurrentSDKVersion");
-        return version;
+        return javaClass.CallStatic<int>("GetCurrentSDKVersion");
     }
 
     public string GetFileInfoFromUnity(string filePath, bool isLocal, string songName)
     {
         javaClass = new AndroidJavaClass("com.evvezo.utils.CustomFileDataInfo");
-        string fileData = javaClass.CallStatic<string>("GetFileInfoFromUnity", filePath, isLocal, songName);
-        return fileData;
+        return javaClass.CallStatic<string>("GetFileInfoFromUnity", filePath, isLocal, songName);
     }
 
     public void GotoSetting()

@@ -30,8 +30,7 @@ public class TransitionController : MonoBehaviour {
     {
         if (MessageBus.isInitialize)
         {
-            SingletonMono<MessageBus>.Instance.Unsubscribe(MessageBusType.ProgressLoading,
-                new Action<Message>(OnProcessLoading));
+            SingletonMono<MessageBus>.Instance.Unsubscribe(MessageBusType.ProgressLoading, OnProcessLoading);
         }
         isRegister = false;
         ShowHideMode -= TransitionShowHide;

@@ -6,7 +6,7 @@ public static class WorldScreenUtil {
         if (screenRatio != 0) {
             return;
         }
-        screenRatio = (float)Camera.main.pixelWidth / (float)Camera.main.pixelHeight;
+        screenRatio = (float)Camera.main.pixelWidth / Camera.main.pixelHeight;
         cameraSize = Camera.main.orthographicSize;
     }
 

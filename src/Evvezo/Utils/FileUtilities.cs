@@ -12,8 +12,7 @@ namespace Evvezo.Utils
 
         public static string EncodeData(string rawText)
         {
-            string encodeText = Encryption.Encrypt(rawText, "YOUR_ENCRYPTION_KEY", null);
-            return encodeText;
+            return Encryption.Encrypt(rawText, "YOUR_ENCRYPTION_KEY", null);
         }
 
         public static string DecodeData(string encodeText)
@@ -29,20 +28,12 @@ namespace Evvezo.Utils
 
         public static string GetWritablePath(string relativeFilePath)
         {
-            string writablePath = string.Empty;
-
-            writablePath = Application.persistentDataPath + "/" + relativeFilePath;
-
-            return writablePath;
+            return Application.persistentDataPath + "/" + relativeFilePath;
         }
 
         public static string GetWritableFolder()
         {
-            string writablePath = string.Empty;
-
-            writablePath = Application.persistentDataPath;
-
-            return writablePath;
+            return Application.persistentDataPath;
         }
 
         public static void CreateDirectory(string folder)
@@ -120,8 +111,7 @@ namespace Evvezo.Utils
 
             if (!Directory.Exists(absoluteDir)) Directory.CreateDirectory(absoluteDir);
 
-            bool retValue = File.Exists(absoluteFilePath);
-            return retValue;
+            return File.Exists(absoluteFilePath);
         }
 
         public static string SaveFile(byte[] bytes, string filePath, bool isAbsolutePath = false, bool isSaveResource = false)
