@@ -39,8 +39,8 @@ public class LoadConfigGameSetting : LoadConfigBase
 
     public override bool CheckNeedDownload()
     {
-        int indexPrefabsServer = PlayerPrefs.GetInt("Pref_Index_GameSetting", -1);
-        if(indexPrefabsServer != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_game_config)
+        int versionInPref = PlayerPrefs.GetInt("Pref_Index_GameSetting", -1);
+        if(versionInPref != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_game_config)
         {
             return true;
         }

@@ -32,8 +32,8 @@ public class LoadConfigIap : LoadConfigBase
 
     public override bool CheckNeedDownload()
     {
-        int indexPrefabsServer = PlayerPrefs.GetInt("Pref_Index_Iap", -1);
-        if (indexPrefabsServer != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_iap_version)
+        int versionInPref = PlayerPrefs.GetInt("Pref_Index_Iap", -1);
+        if (versionInPref != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_iap_version)
         {
             return true;
         }

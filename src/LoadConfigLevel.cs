@@ -31,8 +31,8 @@ public class LoadConfigLevel : LoadConfigBase
 
     public override bool CheckNeedDownload()
     {
-        int indexPrefabsServer = PlayerPrefs.GetInt("Pref_Index_UserLevel", -1);
-        if (indexPrefabsServer != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_user_level)
+        int versionInPref = PlayerPrefs.GetInt("Pref_Index_UserLevel", -1);
+        if (versionInPref != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_user_level)
         {
             return true;
         }

@@ -32,8 +32,8 @@ public class LoadConfigLocalization : LoadConfigBase
 
     public override bool CheckNeedDownload()
     {
-        int indexPrefabsServer = PlayerPrefs.GetInt("Pref_Index_Localization", -1);
-        if (indexPrefabsServer != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_localization)
+        int versionInPref = PlayerPrefs.GetInt("Pref_Index_Localization", -1);
+        if (versionInPref != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_localization)
         {
             return true;
         }

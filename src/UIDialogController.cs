@@ -141,7 +141,7 @@ public class UIDialogController : MonoBehaviour
     }
     #endregion
 
-    #region PROVATE_METHODS
+    #region PRIVATE_METHODS
     private IEnumerator WaitToShow(UIDialogName dlgName, object ps = null)
     {
         while (!Dialog || Dialog.state == DialogState.Hiding)

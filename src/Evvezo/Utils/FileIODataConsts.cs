@@ -16,7 +16,7 @@ namespace Evvezo.Utils
         public const string RESOURCE_CONFIG_LOCALIZATION = "Configs/ConfigLocalization";
         public const string RESOURCE_CONFIG_SONG_DATA = "Configs/ConfigSongData";
         public const string RESOURCE_CONFIG_USER_UPLOAD_SONG_DATA = "Configs/ConfigUserUploadedSongData";
-        public const string RESOURCE_CONFIG_USER_LEVER = "Configs/ConfigUserLevel";
+        public const string RESOURCE_CONFIG_USER_LEVEL = "Configs/ConfigUserLevel";
         public const string RESOURCE_CONFIG_BEAT_DATA = "Configs/ConfigBeatData";
         public const string RESOURCE_CONFIG_LATENCY = "Configs/ConfigLatency";
         public const string RESOURCE_CONFIG_IAP = "Configs/ConfigIapData";
@@ -47,7 +47,7 @@ namespace Evvezo.Utils
         public const string PREF_INDEX_CONFIG_LOCALIZATION = "Pref_Index_Localization";
         public const string PREF_INDEX_CONFIG_SONG_DATA = "Pref_Index_SongData";
         public const string PREF_INDEX_CONFIG_BEAT_DATA = "Pref_Index_BeatData";
-        public const string PREF_INDEX_CONFIG_USER_LEVER = "Pref_Index_UserLevel";
+        public const string PREF_INDEX_CONFIG_USER_LEVEL = "Pref_Index_UserLevel";
         public const string PREF_INDEX_CONFIG_IAP = "Pref_Index_Iap";
         public const string PREF_CACHE_LOCAL_SONG = "Pref_Cache_Local_Song3";
         public const string PREF_CACHE_GAME_VERSION = "Pref_Cache_Version";
